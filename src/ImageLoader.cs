@@ -1,0 +1,155 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Loads sprites from Resources into a cache keyed by path, counts finished loads against a running
+/// total, and hands the cache to the Clothes_ manager once every requested path is done.
+/// </summary>
+public class ImageLoader : MonoBehaviour
+{
+    Dictionary<string, Sprite> imgs = new Dictionary<string, Sprite>(), showcase = new Dictionary<string, Sprite>();
+    Clothes_ clo;
+    int totalimages, doneimages;
+    string temp;
+    public void LoadAllImages(string stringao, Clothes_ c, string returnfromweb)
+    {
+        clo = c;
+
+        // The "elementos/certo" sprite is always requested alongside the list, so it is counted in
+        // totalimages too.
+        if (!imgs.ContainsKey("elementos/certo"))
+            StartCoroutine(GetTexture("elementos/certo"));
+        totalimages += 1;
+        temp = returnfromweb;
+
+        String[] espécies = stringao.Split('~');
+
+        // The cache may also hold "elementos/certo", so it counts as complete when its size equals
+        // the number of '~' parts, not when every part is present.
+        if (imgs.Count == espécies.Length)
+        {
+            FinishedLoading();
+            return;
+        }
+
+        doneimages = 0;
+        // The total is counted first, before any load starts, so no finished load compares
+        // doneimages against a partial total.
+        foreach (string sprite in espécies)
+            if (!imgs.ContainsKey(sprite))
+                totalimages += 1;
+
+        foreach (string sprite in espécies)
+        {
+            if (!imgs.ContainsKey(sprite))
+                StartCoroutine(GetTexture(sprite));
+            else
+            {
+                doneimages++;
+            }
+        }
+    }
+
+    public async Task LoadImagesAsync(string allInOne, Clothes_ c, string returnfromweb)
+    {
+        clo = c;
+        temp = returnfromweb;
+
+        String[] Exploded = allInOne.Split('~');
+
+        List<string> folders = new List<string>();
+
+        if (!imgs.ContainsKey("elementos/certo"))
+            folders.Add("elementos/certo");
+
+        totalimages += 1;
+
+        if (imgs.Count == Exploded.Length)
+        {
+            FinishedLoading();
+        }
+        else
+        {
+            doneimages = 0;
+            //verifica quais vamos carregar
+            foreach (string folder in Exploded)
+                if (!imgs.ContainsKey(folder))
+                    totalimages++;
+
+            foreach (string folder in Exploded)
+            {
+                if (!imgs.ContainsKey(folder))
+                    folders.Add(folder);
+                else
+                    doneimages++;
+            }
+        }
+
+
+        clo.loadingpanel.SetActive(true);
+        Loading ldng = clo.loadingpanel.GetComponent<Loading>();
+        ldng.allFiles = folders.Count;
+        ldng.currentFiles = 0;
+
+        ldng.UpdateSlider();
+
+        foreach (string folder in folders)
+        {
+            GetTextureAsync(folder);
+        }
+    }
+
+    IEnumerator GetTexture(string s1)
+    {
+        var tal = Resources.Load<Sprite>(s1);
+        yield return tal;
+        imgs.Add(s1, tal);
+        doneimages++;
+        // Integer division: this is 1 only when doneimages equals totalimages, or is at least that
+        // and below twice that. For example 3/4 gives 0 and 4/4 gives 1.
+        if (doneimages / totalimages == 1)
+            FinishedLoading();
+    }
+
+    async Task GetTextureAsync(string s1)
+    {
+        ResourceRequest request = Resources.LoadAsync<Sprite>(s1);
+        var loadingbar = clo.loadingpanel.GetComponent<Loading>();
+        // Polls about every millisecond until the Resources request finishes, so the slider only
+        // advances once the asset is ready.
+        while (!request.isDone)
+        {
+            await Task.Delay(1);
+        }
+        loadingbar.currentFiles++;
+        loadingbar.UpdateSlider();
+        var tal = (Sprite)request.asset;
+
+
+        // Dictionary.Add throws if the same path appears twice in the '~' list, because both loads
+        // start before either one is cached.
+        imgs.Add(s1, tal);
+        doneimages++;
+        if (doneimages / totalimages == 1)
+        {
+            clo.loadingpanel.SetActive(false);
+
+            FinishedLoading();
+        }
+    }
+
+    /// <summary>
+    /// Passes the whole cache to the manager, then shows login with the string given to the load
+    /// call.
+    /// </summary>
+    private void FinishedLoading()
+    {
+        clo.itens = imgs;
+
+        clo.ShowLogin(temp);
+    }
+}
