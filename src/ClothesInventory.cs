@@ -65,7 +65,7 @@ public class ClothesInventory : MonoBehaviour {
 			legs.cloths[i].extras = new Sprite[1];
 			legs.cloths[i].extras[0] = Resources.Load<Sprite>("sprites/Calcas/"+legs.cloths[i].name+"_Display");
 		}
-		file =  Resources.Load("JSON/HairData") as TextAsset;
+		file =  Resources.Load("JSON/ShoesData") as TextAsset;
 		shoes = JsonUtility.FromJson<ClothArray>(file.text); 
 		for(var i = 0; i < shoes.cloths.Length; i++)
 		{

@@ -60,8 +60,8 @@ public class FractionConverter : MonoBehaviour
                     bar += "_";
                 }
 
-                    // This is integer division, so a 3-digit denominator gives 1 - 0.5 = 0.5em.
-                    sb = "<voffset=-0.5em><size=" + (tmp.fontSize * 2f) + "><space=" + (numbers[1].Length / 2 - 0.5f) + "em><sup>" + numbers[0] + "<space=-" + ((numbers[1].Length * 0.5f + 0.5f)) + "em>" + bar + "<space=-" + numbers[1].Length + "em></sup><sub>" + numbers[1] + "</sub><space=0em></size></voffset>";
+                    // The leading space centres the numerator, e.g. a 3-digit denominator gives 1.5 - 0.5 = 1em.
+                    sb = "<voffset=-0.5em><size=" + (tmp.fontSize * 2f) + "><space=" + (numbers[1].Length * 0.5f - 0.5f) + "em><sup>" + numbers[0] + "<space=-" + ((numbers[1].Length * 0.5f + 0.5f)) + "em>" + bar + "<space=-" + numbers[1].Length + "em></sup><sub>" + numbers[1] + "</sub><space=0em></size></voffset>";
 
             }
 
