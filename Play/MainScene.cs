@@ -55,7 +55,8 @@ public static class MainScene
 
         var galaxy = UI("Galaxy", canvas, typeof(GalaxyPanel)).Inactive();
         var tabs = UI("Tabs", canvas).Inactive();
-        var lessons = UI("Lessons", tabs);
+        // Each subject's lesson grid is shown only when its planet is played.
+        var lessons = UI("Lessons", tabs).Inactive();
         Wire(galaxy.Get<GalaxyPanel>(), "planetao", planet, "animator", planet, "Prefab_Button", lessonButton, "planetName", Label("PlanetName", galaxy, ""),
             "back", Button("Back", galaxy, "<"), "forward", Button("Forward", galaxy, ">"), "play", Button("Play", galaxy, "Jogar", typeof(PosFix)),
             "returntomenu", Button("Menu", galaxy, "Menu"), "returntoplanets", Button("BackToPlanets", tabs, "Planetas"));
@@ -117,7 +118,7 @@ public static class MainScene
         Wire(tutorial.Get<Tutorial>(), "clo", clo, "lerpMax", 0.3f, "tutorialPanel", pages, "dotsPanel", dots,
             "back", Button("Back", tutorial, "<"), "fowards", Button("Forward", tutorial, ">"));
 
-        Wire(planet.Get<planet>(), "w", UI("Win", canvas, typeof(Image)).Inactive(), "l", UI("Lose", canvas, typeof(Image)).Inactive());
+        Wire(planet.Get<planet>(), "galaxyPanel", galaxy, "w", UI("Win", canvas, typeof(Image)).Inactive(), "l", UI("Lose", canvas, typeof(Image)).Inactive());
 
         var error = UI("Error", canvas).Inactive();
         Label("Text", error, "Matrícula não encontrada");

@@ -141,9 +141,9 @@ public class QuestionFrontEnd : MonoBehaviour
                 planetao.SwitchToPlanet(2);
             }
 
-            // The pass threshold divides by 10, so it assumes ten questions: 7 correct of 10 gives
-            // 0.7 and counts as a win.
-            if ((r / 10f) < 0.7f)
+            // The pass threshold is the share of right answers: 7 correct of 10 gives 0.7 and
+            // counts as a win.
+            if ((r / actuallesson.questions.Count) < 0.7f)
             {
                 planetao.Revision(true, false);
             }

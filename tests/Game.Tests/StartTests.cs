@@ -68,7 +68,7 @@ public class StartTests
             "Name \"Bruno Lima\"", "Level \"Nível 2\"", "Grade \"6º Ano\"", "XP slider=0.75" })
             Assert.Contains(shown, menu);
         var lessons = Find("Manager").GetComponent<Clothes_>().tabspannel.transform.Cast<Transform>().Where(t => t.name == "Lessons").ToList();
-        Assert.Equal(new[] { "Frações", "Leitura", "Rumo a Pelnoto" }, lessons.Select(l => l.GetChild(0).GetComponent<LessonButton>().buttontext.text));
+        Assert.Equal(new[] { "Frações", "Leitura", "Rumo a Pelnoto", "Avaliação" }, lessons.Select(l => l.GetChild(0).GetComponent<LessonButton>().buttontext.text));
         var shoes = Find("Manager").GetComponent<ClothesInventory>().shoes.cloths;
         Assert.Equal(new[] { "tenis-01", "tenis-02", "tenis-03" }, shoes.Select(c => c.name));
         Assert.All(shoes, c => Assert.Equal(c.name, c.sprite.name));
