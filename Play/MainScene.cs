@@ -91,7 +91,7 @@ public static class MainScene
         var colorGrid = UI("Grid", UI("Viewport", colors));
         Wire(customPanel, "clo", clo, "ButtonPrefab", itemButton, "name", Label("Name", custom, ""), "displayAnim", preview, "audioSource", custom,
             "troncob", Button("TorsoTab", custom, "Camisas"), "legsb", Button("LegsTab", custom, "Calças"), "shoesb", Button("ShoesTab", custom, "Sapatos"),
-            "headb", Button("HeadTab", custom, "Cabelos"), "faceb", Button("FaceTab", custom, "Rostos"), "eyesb", Button("Eyes", custom, "Olhos"), "skin", Button("Skin", custom, "Pele"),
+            "headb", Button("HeadTab", custom, "Cabelos"), "faceb", Button("FaceTab", custom, "Rostos"), "eyesb", Button("EyesTab", custom, "Olhos"), "skin", Button("SkinTab", custom, "Pele"),
             "torsopannel", Grid("TorsoItems", true), "legspannel", Grid("LegsItems", false), "bodypannel", Grid("ShoesItems", false),
             "headpannel", Grid("HeadItems", false), "facepannel", Grid("FaceItems", false), "back", Button("Back", custom, "Voltar"),
             "ColorsBIGPANNEL", colors, "colortext", Label("Title", colors, ""), "colorpannel", colorGrid, "backcolor", Button("Back", colors, "Voltar"));

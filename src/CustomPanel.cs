@@ -97,8 +97,8 @@ public class CustomPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Rebuilds the item buttons for each category. Each listener call adds one more handler, so
-    /// calling Setup twice makes every button fire twice.
+    /// Rebuilds the item buttons for each category. It runs at every login, so the old buttons and
+    /// listeners are cleared first.
     /// </summary>
     public void Setup(string s_torso, string s_body, string s_legs, string s_head, string s_color, string s_face)
     {
@@ -129,12 +129,28 @@ public class CustomPanel : MonoBehaviour
         }
         SetupPanel(s_head, headpannel);
 
-        // The face panel and the colour panel are not cleared first, so calling this again adds
-        // their buttons again.
+        for (int i = 0; i < facepannel.transform.childCount; i++)
+        {
+            Destroy(facepannel.transform.GetChild(i).gameObject);
+        }
         SetupPanel(s_face, facepannel);
 
 
+        for (int i = 0; i < colorpannel.transform.childCount; i++)
+        {
+            Destroy(colorpannel.transform.GetChild(i).gameObject);
+        }
         SetupColorPanel(s_color);
+
+        eyesb.onClick.RemoveAllListeners();
+        skin.onClick.RemoveAllListeners();
+        backcolor.onClick.RemoveAllListeners();
+        back.onClick.RemoveAllListeners();
+        faceb.onClick.RemoveAllListeners();
+        troncob.onClick.RemoveAllListeners();
+        legsb.onClick.RemoveAllListeners();
+        shoesb.onClick.RemoveAllListeners();
+        headb.onClick.RemoveAllListeners();
 
         eyesb.onClick.AddListener(delegate
         {

@@ -8,11 +8,15 @@ public class MenuPanel : MonoBehaviour
     public Clothes_ clo;
 
     /// <summary>
-    /// Adds listeners on every call, so calling Setup more than once makes each button fire
-    /// repeatedly.
+    /// Runs at every login; the old listeners are cleared first so each button fires once.
     /// </summary>
     public void Setup()
     {
+        play.onClick.RemoveAllListeners();
+        custom.onClick.RemoveAllListeners();
+        achieves.onClick.RemoveAllListeners();
+        quit.onClick.RemoveAllListeners();
+
         play.onClick.AddListener(delegate
         {
             Play();

@@ -24,6 +24,14 @@ public sealed class Game : IDisposable
         var proxy = new WebProxy(server.Urls.First());
         if (!serverUp) Dispose();
         HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = proxy;
+        Start(demo);
+    }
+
+    public static Clothes_ Manager => Player.Find("Manager").GetComponent<Clothes_>();
+
+    // Starts the game again, against the same web service.
+    public static void Start(bool demo = false)
+    {
         if (demo) DemoScene.Build(); else MainScene.Build();
         Do("show", () => !Active("Canvas/Loading"));
     }
