@@ -232,7 +232,7 @@ public class Clothes_ : MonoBehaviour{
 		return stringList;
 	}
 
-	public async void SetStatus(bool boolean){
+	public async Task SetStatus(bool boolean){
 		string url;
 		if(boolean)
 			url = "http://quizgame.example/webservice/index.php?f=setstatus&mat="+me.mat;

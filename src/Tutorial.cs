@@ -109,7 +109,7 @@ public class Tutorial : MonoBehaviour
         myimage = GetComponent<Image>();
     }
 
-    void ChangePage(int change)
+    async void ChangePage(int change)
     {
         //play
         audioSource.Play();
@@ -134,9 +134,10 @@ public class Tutorial : MonoBehaviour
                 //Aqui aonde os clothes de fato aparece loggado
                 clo.menupanel.SetActive(true);
                 clo.menupanel.GetComponent<MenuPanel>().Setup();
-                clo.SetStatus(true);
-                clo.Login();
                 gameObject.SetActive(false);
+                // The status is sent before logging in again, so the pupil comes back as a returning one.
+                await clo.SetStatus(true);
+                clo.Login();
 
 
             }

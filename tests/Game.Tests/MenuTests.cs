@@ -29,10 +29,11 @@ public class MenuTests
         Do("click Tutorial/Forward");
         Do("click Tutorial/Forward");
         Assert.Equal(green, Dot(3));
-        Do("click Tutorial/Forward", () => Active("Menu/Play") && !Active("Canvas/Loading"));
+        Do("click Tutorial/Forward");
+        Assert.False(Active("Canvas/Tutorial"));
+        Do("show", () => Manager.tabspannel.transform.Cast<Transform>().Count(t => t.name == "Lessons") == 4 && !Active("Canvas/Loading"));
         Assert.False(Active("Canvas/Tutorial"));
         Assert.Contains("Name \"Ana Souza\"", Panel("Menu"));
-        Assert.Equal(4, Manager.tabspannel.transform.Cast<Transform>().Count(t => t.name == "Lessons"));
     }
 
     [Fact]
