@@ -38,7 +38,7 @@ public class CropTest : MonoBehaviour
             }
         }
 
-        cropped = Sprite.Create(tex, new Rect(minRow, 0, maxRow - minRow, height), new Vector2(0.5f, 0.5f), 100f);
+        cropped = Sprite.Create(tex, new Rect(0, minRow, width, maxRow - minRow + 1), new Vector2(0.5f, 0.5f), 100f);
         img.sprite = cropped;
     }
 }

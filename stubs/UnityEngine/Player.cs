@@ -129,7 +129,7 @@ namespace UnityEngine
             RawImage r => $" uv=({F(r.uvRect.x)},{F(r.uvRect.y)})",
             Slider s => $" slider={F(s.value)}",
             Selectable s => s.interactable ? " [button]" : " [button, not interactable]",
-            Renderer r => $" material={r.material?.name}" + (r.enabled ? "" : " hidden"),
+            Renderer r => $" material={r.material?.name}" + Tint(r.material?.color ?? Color.white) + (r.enabled ? "" : " hidden"),
             Camera cam => $" rect=({F(cam.rect.x)},{F(cam.rect.y)},{F(cam.rect.width)},{F(cam.rect.height)})" + Tint(cam.backgroundColor),
             _ => ""
         };

@@ -155,20 +155,10 @@ namespace UnityEngine
         {
             for (int i = 0; i < doomed.Count; i++)
             {
-                var o = doomed[i];
-                if (o.destroyed) continue;
-                if (o is GameObject g)
-                {
-                    if (g.activeInHierarchy) Activate(g, false);
-                    g.transform.siblings.Remove(g.transform);
-                    foreach (var part in Descendants(g)) foreach (var c in part.components.Prepend<Object>(part)) c.destroyed = true;
-                }
-                else if (o is Component c)
-                {
-                    c.gameObject.components.Remove(c);
-                    routines.RemoveAll(r => r.owner == c);
-                    c.destroyed = true;
-                }
+                if (doomed[i] is not GameObject g || g.destroyed) continue;
+                if (g.activeInHierarchy) Activate(g, false);
+                g.transform.siblings.Remove(g.transform);
+                foreach (var part in Descendants(g)) foreach (var c in part.components.Prepend<Object>(part)) c.destroyed = true;
             }
             doomed.Clear();
         }
