@@ -33,7 +33,8 @@ public sealed class Game : IDisposable
     public static void Start(bool demo = false)
     {
         if (demo) DemoScene.Build(); else MainScene.Build();
-        Do("show", () => !Active("Canvas/Loading"));
+        Frames(1);
+        Wait(() => !Active("Canvas/Loading"));
     }
 
     public static GameObject Find(string path) => Player.Find(path);
@@ -43,7 +44,7 @@ public sealed class Game : IDisposable
     // What the screen shows of one panel of the canvas: its line and those indented below it.
     public static string Panel(string name) =>
         string.Join("\n", Shown.Split('\n').SkipWhile(l => l != "  " + name && !l.StartsWith("  " + name + " ")).TakeWhile((l, i) => i == 0 || l.StartsWith("   ")));
-    
+
     public static void Frames(int n)
     {
         for (int i = 0; i < n; i++) Player.Step(1 / 60f);
@@ -54,10 +55,15 @@ public sealed class Game : IDisposable
     {
         Player.Execute(command);
         Frames(1);
+        Wait(until ?? (() => true));
+    }
+
+    public static void Wait(Func<bool> until)
+    {
         var clock = Stopwatch.StartNew();
-        while (until != null && !until())
+        while (!until())
         {
-            Assert.True(clock.Elapsed.TotalSeconds < 10, "timed out after " + command + "\n" + Shown);
+            Assert.True(clock.Elapsed.TotalSeconds < 10, "timed out\n" + Shown);
             Thread.Sleep(2);
             Frames(1);
         }

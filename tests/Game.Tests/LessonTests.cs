@@ -122,7 +122,7 @@ public class LessonTests
             Assert.Equal("errado", Get<Image>(choice + "/Image").sprite.name);
             Do("click Question/Next", () => Active("Revision/Redo") || Active("Painel"));
         }
-        Do("show", () => Active("Revision/Failed"));
+        Wait(() => Active("Revision/Failed"));
         Frames(5);
         Assert.True(Active("Canvas/Lose") && !Active("Revision/Passed") && !Active("Canvas/AchievementPopUp"));
         Assert.Equal(3, Panel("Revision").Split('\n').Count(l => l.Contains("Marker sprite=errado")));

@@ -31,7 +31,7 @@ public class MenuTests
         Assert.Equal(green, Dot(3));
         Do("click Tutorial/Forward");
         Assert.False(Active("Canvas/Tutorial"));
-        Do("show", () => Manager.tabspannel.transform.Cast<Transform>().Count(t => t.name == "Lessons") == 4 && !Active("Canvas/Loading"));
+        Wait(() => Manager.tabspannel.transform.Cast<Transform>().Count(t => t.name == "Lessons") == 4 && !Active("Canvas/Loading"));
         Assert.False(Active("Canvas/Tutorial"));
         Assert.Contains("Name \"Ana Souza\"", Panel("Menu"));
     }
@@ -118,7 +118,7 @@ public class MenuTests
         using var game = new Game();
         Login("1002");
         Manager.Login();
-        Do("show", () => !Active("Canvas/Loading"));
+        Wait(() => !Active("Canvas/Loading"));
         Frames(2);
         var buttons = new[] { "Menu/Play", "Menu/Custom", "Menu/Achievements", "Menu/Quit", "Custom/TorsoTab", "Custom/LegsTab", "Custom/ShoesTab",
             "Custom/HeadTab", "Custom/FaceTab", "Custom/EyesTab", "Custom/SkinTab", "Custom/Back" };

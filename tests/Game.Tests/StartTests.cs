@@ -14,11 +14,13 @@ public class StartTests
     public void ANewerVersionReplacesTheLoginWithTheUpdatePanel()
     {
         using var game = new Game(version: "2");
-        Do("show", () => Active("Update/Download"));
+        Wait(() => Active("Update/Download"));
         Assert.False(Active("Canvas/Login"));
         var log = new StringWriter();
+        var stderr = Console.Error;
         Console.SetError(log);
         Do("click Update/Download");
+        Console.SetError(stderr);
         Assert.Contains("OpenURL https://updates.example/", log.ToString());
         Do("click Update/Quit");
         Assert.True(Player.Quitting);
