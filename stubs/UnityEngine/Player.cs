@@ -25,8 +25,6 @@ namespace UnityEngine
         // One frame with a given delta time.
         public static void Step(float deltaTime) => World.Step(deltaTime);
 
-        public static bool Quitting => Application.quitting;
-
         public static void Run(TextReader input)
         {
             var commands = new ConcurrentQueue<string>();

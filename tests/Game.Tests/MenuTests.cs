@@ -50,7 +50,7 @@ public class MenuTests
             Assert.False(Active(panel));
         }
         Do("click Menu/Quit");
-        Assert.True(Player.Quitting);
+        Assert.True(Application.quitting);
     }
 
     static Color Rgb(int r, int g, int b, float shade = 1) => new(r * shade / 255, g * shade / 255, b * shade / 255, 1);

@@ -23,7 +23,7 @@ public class StartTests
         Console.SetError(stderr);
         Assert.Contains("OpenURL https://updates.example/", log.ToString());
         Do("click Update/Quit");
-        Assert.True(Player.Quitting);
+        Assert.True(Application.quitting);
     }
 
     [Fact]
