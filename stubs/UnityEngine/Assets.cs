@@ -51,7 +51,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Color> colors = new();
+        internal readonly Dictionary<string, Color> colors = new();
         internal Material(string name) => this.name = name;
         public Material(Material source) : this(source.name) => colors = new(source.colors);
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }

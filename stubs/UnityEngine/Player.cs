@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's window, mouse and keyboard: runs frames in real time and takes
-// one typed command a line (click, type, key, gui, resize, wait, show, quit).
+// one typed command a line (click, press, release, type, key, gui, resize, wait, show, quit).
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -64,6 +64,8 @@ namespace UnityEngine
                 switch (words[0])
                 {
                     case "click": Click(Find(rest)); break;
+                    case "press": Press(Find(rest)); break;
+                    case "release": Release(Find(rest)); break;
                     case "type":
                         focused = Find(words[1]).GetComponent<TMP_InputField>();
                         focused.text = words.Length > 2 ? words[2] : "";
@@ -78,20 +80,37 @@ namespace UnityEngine
             catch (Exception e) { Debug.LogException(e); }
         }
 
-        // The active object whose hierarchy path ends with the given one.
-        public static GameObject Find(string path) =>
-            World.Objects().FirstOrDefault(g => g.activeInHierarchy && ("/" + PathOf(g.transform)).EndsWith("/" + path))
-            ?? throw new ArgumentException("no active object at " + path);
+        // The active object whose hierarchy path ends with the given one; a trailing #N picks the N-th
+        // such object in the order show lists them.
+        public static GameObject Find(string path)
+        {
+            int mark = path.LastIndexOf('#'), n = 1;
+            bool numbered = mark >= 0 && int.TryParse(path[(mark + 1)..], out n);
+            string end = "/" + (numbered ? path[..mark] : path);
+            return World.Objects().Where(g => g.activeInHierarchy && ("/" + PathOf(g.transform)).EndsWith(end)).Skip(numbered ? n - 1 : 0).FirstOrDefault()
+                ?? throw new ArgumentException("no active object at " + path);
+        }
 
         static string PathOf(Transform t) => t.parent is null ? t.name : PathOf(t.parent) + "/" + t.name;
 
-        // A click sends enter, down, up, click and exit to the object's components.
+        // A click is a press (enter, down) then a release (up, click, exit) on the object's components.
         public static void Click(GameObject target)
+        {
+            Press(target);
+            Release(target);
+        }
+
+        public static void Press(GameObject target)
         {
             focused = target.GetComponent<TMP_InputField>();
             var data = new PointerEventData();
             Send<IPointerEnterHandler>(target, h => h.OnPointerEnter(data));
             Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+        }
+
+        public static void Release(GameObject target)
+        {
+            var data = new PointerEventData();
             Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
             Send<IPointerClickHandler>(target, h => h.OnPointerClick(data));
             Send<IPointerExitHandler>(target, h => h.OnPointerExit(data));
@@ -127,13 +146,15 @@ namespace UnityEngine
             RawImage r => $" uv=({F(r.uvRect.x)},{F(r.uvRect.y)})",
             Slider s => $" slider={F(s.value)}",
             Selectable s => s.interactable ? " [button]" : " [button, not interactable]",
-            Renderer r => $" material={r.material?.name}" + Tint(r.material?.color ?? Color.white) + (r.enabled ? "" : " hidden"),
+            Renderer r => $" material={r.material?.name}" + Tint(r.material?.color ?? Color.white)
+                + string.Concat(r.material?.colors.Where(p => p.Key != "_Color").Select(p => $" {p.Key}={Rgba(p.Value)}") ?? []) + (r.enabled ? "" : " hidden"),
             Camera cam => $" rect=({F(cam.rect.x)},{F(cam.rect.y)},{F(cam.rect.width)},{F(cam.rect.height)})" + Tint(cam.backgroundColor),
             _ => ""
         };
 
         static string Position(Transform t) => t.localPosition == default ? "" : $" pos=({F(t.localPosition.x)},{F(t.localPosition.y)},{F(t.localPosition.z)})";
-        static string Tint(Color c) => c == Color.white ? "" : $" color=({F(c.r)},{F(c.g)},{F(c.b)},{F(c.a)})";
+        static string Tint(Color c) => c == Color.white ? "" : " color=" + Rgba(c);
+        static string Rgba(Color c) => $"({F(c.r)},{F(c.g)},{F(c.b)},{F(c.a)})";
         static string F(float f) => f.ToString("0.###", CultureInfo.InvariantCulture);
     }
 }

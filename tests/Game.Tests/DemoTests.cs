@@ -22,7 +22,7 @@ public class DemoTests
         Assert.NotSame(cube.sharedMaterial, cube.material);
         Assert.Equal(Color.white, cube.sharedMaterial.color);
         Do("gui ParticlesPicker blue");
-        Assert.Equal(new Color(0, 0, 1), Get<Renderer>("Particles").material.GetColor("_TintColor"));
+        Assert.Contains("Particles material=atm1 _TintColor=(0,0,1,1)", Shown);
         Frames(1);
         Assert.Contains("gui label: ObjectPicker: 1,0,0", Shown);
     }

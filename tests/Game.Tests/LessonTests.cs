@@ -86,9 +86,11 @@ public class LessonTests
         Assert.False(Active("TextAnswers/A1/Image"));
         Do("click Question/Next");
         Assert.Contains("Image sprite=metade", Panel("Question").Split("MixedAnswers")[1]);
+        Assert.False(Active("TextAnswers/A1") || Active("ImageAnswers/A1"));
         Answer("MixedAnswers/A1");
         Do("click Question/Next");
         Assert.Equal("inteiro", Get<Image>("ImageAnswers/A4/Image").sprite.name);
+        Assert.False(Active("TextAnswers/A1") || Active("MixedAnswers/A1"));
         Answer("ImageAnswers/A4");
         Assert.Equal("Nível 3", Get<TMPro.TMP_Text>("Question/Level").text);
         Do("click Question/Next", () => Active("AchievementPopUp/Close"));

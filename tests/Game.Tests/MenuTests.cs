@@ -73,10 +73,12 @@ public class MenuTests
         Do("click TorsoTab");
         Do("click TorsoItems/Viewport/Grid/ItemButton");
         Assert.Equal(("camisa-01", "camisa-01"), (Get<Image>("Custom/Avatar/Torso").sprite.name, Manager.t.sprite.name));
+        Do("click TorsoItems/Viewport/Grid/ItemButton#3");
+        Assert.Equal("camisa-01", Get<Image>("Custom/Avatar/Torso").sprite.name);
         Do("click EyesTab");
         Assert.Equal("Olhos", Get<TMPro.TMP_Text>("Colors/Title").text);
-        Do("click Colors/Viewport/Grid/ItemButton");
-        Assert.Equal(Rgb(120, 72, 40), Get<Image>("Custom/Avatar/Eyes").color);
+        Do("click Colors/Viewport/Grid/ItemButton#2");
+        Assert.Equal(Rgb(60, 110, 200), Get<Image>("Custom/Avatar/Eyes").color);
         Do("click SkinTab");
         Do("click Colors/Viewport/Grid/ItemButton");
         Assert.Equal(Rgb(120, 72, 40), Get<Image>("Custom/Avatar/Body").color);
@@ -90,7 +92,7 @@ public class MenuTests
         Login("1002");
         string menu = Panel("Menu");
         Assert.Contains("Torso sprite=camisa-01", menu);
-        Assert.Equal((Rgb(120, 72, 40), Rgb(120, 72, 40)), (Get<Image>("Menu/Avatar/Eyes").color with { a = 1 }, Get<Image>("Menu/Avatar/Body").color with { a = 1 }));
+        Assert.Equal((Rgb(60, 110, 200), Rgb(120, 72, 40)), (Get<Image>("Menu/Avatar/Eyes").color with { a = 1 }, Get<Image>("Menu/Avatar/Body").color with { a = 1 }));
     }
 
     [Fact]

@@ -95,7 +95,7 @@ public class StartTests
         var button = Find("Menu/Custom");
         var text = button.transform.GetChild(0).GetComponent<RectTransform>();
         var data = new PointerEventData();
-        Player.Send<IPointerDownHandler>(button, h => h.OnPointerDown(data));
+        Do("press Menu/Custom");
         Assert.Equal(-5f, text.anchoredPosition.y);
         Player.Send<IPointerExitHandler>(button, h => h.OnPointerExit(data));
         Assert.Equal(5f, text.anchoredPosition.y);
