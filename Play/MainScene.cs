@@ -74,9 +74,9 @@ public static class MainScene
             "TextInterface", Answers("TextAnswers", "alltext", question, qfe), "imageInterface", Answers("ImageAnswers", "allimages", question, qfe),
             "mixedInterface", Answers("MixedAnswers", "mixed", question, qfe), "btnNext", Button("Next", question, "Próxima"));
         // The Next button hides the answer panels, so that Refresh shows only the next question's one.
-        foreach (var panel in new[] { qfe.TextInterface, qfe.imageInterface, qfe.mixedInterface })
-            qfe.btnNext.GetComponent<Button>().onClick.AddListener(() => panel.SetActive(false));
-        qfe.btnNext.GetComponent<Button>().onClick.AddListener(qfe.NextQuestion);
+        var next = qfe.btnNext.GetComponent<Button>().onClick;
+        foreach (var panel in new[] { qfe.TextInterface, qfe.imageInterface, qfe.mixedInterface }) next.AddListener(() => panel.SetActive(false));
+        next.AddListener(qfe.NextQuestion);
         var zoom = UI("Zoom", question, typeof(Image), typeof(ImgZoom)).Inactive();
         UI("Image", zoom, typeof(Image));
         Wire(zoom.Get<ImgZoom>(), "zoomPanel", zoom, "isPanel", true);

@@ -93,10 +93,8 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake");
             }
-            if (b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
+            if (b.isActiveAndEnabled) Call(b, "OnEnable");
         }
-
-        static bool Alive(Behaviour b) => b.enabled && b.gameObject.activeInHierarchy;
 
         internal static void Step(float deltaTime)
         {
@@ -106,15 +104,15 @@ namespace UnityEngine
             context.Run();
             var live = Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Behaviour>().ToList();
             foreach (var b in live)
-                if (!b.started && Alive(b))
+                if (!b.started && b.isActiveAndEnabled)
                 {
                     b.started = true;
                     Call(b, "Start");
                 }
-            foreach (var b in live) if (b.started && Alive(b)) Call(b, "Update");
+            foreach (var b in live) if (b.started && b.isActiveAndEnabled) Call(b, "Update");
             foreach (var r in routines.ToList()) if (r.frame < frame && routines.Contains(r) && Ready(r.wait)) Advance(r);
             GUI.drawn.Clear();
-            foreach (var b in live) if (b.started && Alive(b)) Call(b, "OnGUI");
+            foreach (var b in live) if (b.started && b.isActiveAndEnabled) Call(b, "OnGUI");
             GUI.shown = GUI.drawn.ToList();
             Flush();
             Input.down.Clear();
