@@ -26,6 +26,7 @@ public class AchievementScript : MonoBehaviour
             Destroy(child.gameObject);
         }
 
+        butao.onClick.RemoveAllListeners();
         butao.onClick.AddListener(()=>{Close();});
         butao.gameObject.SetActive(true);
 

@@ -76,7 +76,7 @@ public class Clothes_ : MonoBehaviour{
 		List<string> urlList = new List<string>();
 		urlList.Add(url);
 		var answer = await DownloadMultipleStringsAsync(urlList);
-		if(int.Parse(answer[0]) > version)
+		if(answer[0] != "INTERNET_ERROR" && int.Parse(answer[0]) > version)
 		{
 			print("Please, update your game");
             this.loginpannel.SetActive(false);
@@ -100,12 +100,13 @@ public class Clothes_ : MonoBehaviour{
 		});
 		
     }
-    private void TryLogin(){
-        if(CheckConnection()){
+    private async void TryLogin(){
+        if(await CheckConnection()){
 			Login();
 		}
         else{
 			connectionerrorpanel.SetActive(true);
+			enterPressed = false;
 
 		}
     }
@@ -115,11 +116,17 @@ public class Clothes_ : MonoBehaviour{
         //SEND ENTER LOGIN REQUEST
         audioSource.Play();
         List<string> urlList = new List<string>();
-        string url = "http://quizgame.example/webservice/index.php?f=tryconnect&n="+loadfield.text;
+        string url = "http://quizgame.example/webservice/index.php?f=tryconnect&n="+UnityWebRequest.EscapeURL(loadfield.text);
         urlList.Add(url);
         url = "http://quizgame.example/webservice/index.php?f=getitemimg";
         urlList.Add(url);
         var a = await DownloadMultipleStringsAsync(urlList);
+        // WebDL has shown the failed download; the pupil may try again.
+        if (a.Contains("INTERNET_ERROR"))
+        {
+            enterPressed = false;
+            return;
+        }
         var str = a[0];
         var img = a[1];
         string[] content = str.ToString().Split('#');
@@ -156,6 +163,7 @@ public class Clothes_ : MonoBehaviour{
             //YOU FOUND NOTHING
             print("error");
             errorpanel.SetActive(true);
+            enterPressed = false;
 
         }
 
@@ -208,6 +216,7 @@ public class Clothes_ : MonoBehaviour{
 				
 			} catch (WebException) {
 				_info = "INTERNET_ERROR";
+				connectionerrorpanel.SetActive(true);
 			}
 		}
 		return _info;
@@ -319,7 +328,11 @@ public class Clothes_ : MonoBehaviour{
 
 
 		if(urlList.Count > 0){
-			await DownloadMultipleStringsAsync(urlList);
+			// A failed save marks nothing as saved, so the next save sends it all again.
+			if((await DownloadMultipleStringsAsync(urlList)).Contains("INTERNET_ERROR")){
+				faceCheck = headCheck = legCheck = shoesCheck = torsoCheck = eyesCheck = colorCheck = null;
+				return;
+			}
 			
 
 			if(me.face != faceCheck){
@@ -551,8 +564,8 @@ public class Clothes_ : MonoBehaviour{
 		xpslider.value = ((me.points - ((me.lvl-1)*xpToLevelUp))/xpToLevelUp);
 	}
 
-	private bool CheckConnection(){
-		if(GetHtmlFromUri("http://quizgame.example") == ""){
+	private async Task<bool> CheckConnection(){
+		if(await GetHtmlFromUri("http://quizgame.example") == ""){
 			print("Sem Conexão");
 			return false;
 		}else{
@@ -560,13 +573,13 @@ public class Clothes_ : MonoBehaviour{
 			return true;
 		}
 	}
-	string GetHtmlFromUri(string resource)
+	async Task<string> GetHtmlFromUri(string resource)
 	{
 		string html = string.Empty;
 		HttpWebRequest req = (HttpWebRequest)WebRequest.Create(resource);
 		try
 		{
-			using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
+			using (HttpWebResponse resp = (HttpWebResponse)await req.GetResponseAsync())
 			{
 				bool isSuccess = (int)resp.StatusCode < 299 && (int)resp.StatusCode >= 200;
 				if (isSuccess)

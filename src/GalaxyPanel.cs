@@ -203,8 +203,15 @@ public class GalaxyPanel : MonoBehaviour
     {
         panels = p;
         tipos = t;
-        // position is kept across rebuilds. If there are now fewer types than position + 1, this
-        // indexing throws.
+        // position is kept across rebuilds, but starts again at the first type when there are now
+        // fewer types; with none there is no planet to name or show.
+        if (position >= tipos.Count)
+            position = 0;
+        if (tipos.Count == 0)
+        {
+            planetao.ShutDown();
+            return;
+        }
         switch (tipos[position])
         {
             case "MATH":
@@ -212,6 +219,9 @@ public class GalaxyPanel : MonoBehaviour
                 break;
             case "SCI":
                 planetName.text = "Língua Portuguesa";
+                break;
+            case "MIRIO":
+                planetName.text = "Missão Pelnoto";
                 break;
         }
 

@@ -100,18 +100,24 @@ public class GenericQuestionInterf : MonoBehaviour
                 textosperguntas[i].text =s;
                 // images[0] is skipped here, so answer i uses images[i + 1], e.g. answer 0 takes
                 // images[1]; at least five entries are needed.
-                imgs[i].sprite = Sprite.Create(qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]],
-                    new Rect(0, 0, qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]].width,
-                    qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]].height), new Vector2(0, 0));
+                // A picture that has no name, or whose download failed, is left blank.
+                imgs[i].sprite = null;
+                if (qfe.textures.ContainsKey(qfe.actuallesson.questions[qfe.question].images[i + 1]))
+                    imgs[i].sprite = Sprite.Create(qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]],
+                        new Rect(0, 0, qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]].width,
+                        qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]].height), new Vector2(0, 0));
                 imgs[i].preserveAspect = true;
             }
         }
         if (kindof == "allimages"){
             for (int i = 0; i < imgs.Length; i++)
             {
-                imgs[i].sprite = Sprite.Create(qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]],
-                    new Rect(0, 0, qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]].width,
-                    qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]].height), new Vector2(0, 0));
+                // A picture that has no name, or whose download failed, is left blank.
+                imgs[i].sprite = null;
+                if (qfe.textures.ContainsKey(qfe.actuallesson.questions[qfe.question].images[i + 1]))
+                    imgs[i].sprite = Sprite.Create(qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]],
+                        new Rect(0, 0, qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]].width,
+                        qfe.textures[qfe.actuallesson.questions[qfe.question].images[i + 1]].height), new Vector2(0, 0));
                 imgs[i].preserveAspect = true;
             }
         }

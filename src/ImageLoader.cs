@@ -19,18 +19,18 @@ public class ImageLoader : MonoBehaviour
     {
         clo = c;
 
-        // The "elementos/certo" sprite is always requested alongside the list, so it is counted in
-        // totalimages too.
+        // The "elementos/certo" sprite is always requested alongside the list; counted afresh on
+        // each call, it is in totalimages while it loads.
+        totalimages = imgs.ContainsKey("elementos/certo") ? 0 : 1;
         if (!imgs.ContainsKey("elementos/certo"))
             StartCoroutine(GetTexture("elementos/certo"));
-        totalimages += 1;
         temp = returnfromweb;
 
         String[] espécies = stringao.Split('~');
 
-        // The cache may also hold "elementos/certo", so it counts as complete when its size equals
-        // the number of '~' parts, not when every part is present.
-        if (imgs.Count == espécies.Length)
+        // The cache may also hold "elementos/certo", so it counts as complete when every part is
+        // present.
+        if (Array.TrueForAll(espécies, imgs.ContainsKey))
         {
             FinishedLoading();
             return;
@@ -38,10 +38,8 @@ public class ImageLoader : MonoBehaviour
 
         doneimages = 0;
         // The total is counted first, before any load starts, so no finished load compares
-        // doneimages against a partial total.
-        foreach (string sprite in espécies)
-            if (!imgs.ContainsKey(sprite))
-                totalimages += 1;
+        // doneimages against a partial total. A cached part counts as done at once.
+        totalimages += espécies.Length;
 
         foreach (string sprite in espécies)
         {
@@ -66,19 +64,20 @@ public class ImageLoader : MonoBehaviour
         if (!imgs.ContainsKey("elementos/certo"))
             folders.Add("elementos/certo");
 
-        totalimages += 1;
+        // Counted afresh on each call: the sprite above while it loads, then every part, a cached
+        // one counting as done at once.
+        totalimages = folders.Count;
 
-        if (imgs.Count == Exploded.Length)
+        if (Array.TrueForAll(Exploded, imgs.ContainsKey))
         {
             FinishedLoading();
+            return;
         }
         else
         {
             doneimages = 0;
             //verifica quais vamos carregar
-            foreach (string folder in Exploded)
-                if (!imgs.ContainsKey(folder))
-                    totalimages++;
+            totalimages += Exploded.Length;
 
             foreach (string folder in Exploded)
             {
@@ -97,17 +96,19 @@ public class ImageLoader : MonoBehaviour
 
         ldng.UpdateSlider();
 
+        List<Task> loads = new List<Task>();
         foreach (string folder in folders)
         {
-            GetTextureAsync(folder);
+            loads.Add(GetTextureAsync(folder));
         }
+        await Task.WhenAll(loads);
     }
 
     IEnumerator GetTexture(string s1)
     {
         var tal = Resources.Load<Sprite>(s1);
         yield return tal;
-        imgs.Add(s1, tal);
+        imgs[s1] = tal;
         doneimages++;
         // Integer division: this is 1 only when doneimages equals totalimages, or is at least that
         // and below twice that. For example 3/4 gives 0 and 4/4 gives 1.
@@ -130,9 +131,8 @@ public class ImageLoader : MonoBehaviour
         var tal = (Sprite)request.asset;
 
 
-        // Dictionary.Add throws if the same path appears twice in the '~' list, because both loads
-        // start before either one is cached.
-        imgs.Add(s1, tal);
+        // A path listed twice loads twice, as both loads start before either one is cached.
+        imgs[s1] = tal;
         doneimages++;
         if (doneimages / totalimages == 1)
         {

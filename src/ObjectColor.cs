@@ -4,10 +4,9 @@ public class ObjectColor : MonoBehaviour
 {
 	void OnSetColor(Color color)
 	{
-		// Copies the shared material so the colour change affects only this renderer.
-		Material material = new Material(GetComponent<Renderer>().sharedMaterial);
-		material.color = color;
-		GetComponent<Renderer>().material = material;
+		// The renderer's own material is a copy of the shared one, made once, so the colour change
+		// affects only this renderer.
+		GetComponent<Renderer>().material.color = color;
 	}
 
 	void OnGetColor(ColorPicker picker)

@@ -79,7 +79,7 @@ public class Pages : MonoBehaviour
         while (rt.sizeDelta.x % Mathf.Abs(pageSize) != 0)
         {
             print("Wrong");
-            Instantiate(new GameObject("GO", typeof(RectTransform)), transform);
+            new GameObject("GO", typeof(RectTransform)).transform.SetParent(transform, false);
             //Verifica se a area total divide a area de uma pagina formando uma num inteiro. Caso não forme, aumenta a area total do rt.
             yield return null;
         }
@@ -195,5 +195,12 @@ public class Pages : MonoBehaviour
         curTime = 0;
         curpage = 0;
         curPos = 0f;
+        // The row, the dots and the buttons go back to the first page too.
+        lerping = false;
+        rt.anchoredPosition = new Vector2(curPos, rt.anchoredPosition.y);
+        for (int i = 0; i < dots.Count; i++)
+            dots[i].color = i == curpage ? new Color(148f / 255f, 221f / 255f, 64f / 255f, 255f / 255f) : Color.white;
+        back.gameObject.SetActive(curPos - pageSize <= 0);
+        next.gameObject.SetActive(curPos + pageSize > rt.sizeDelta.x * -1f);
     }
 }

@@ -186,8 +186,9 @@ public class QuestionFrontEnd : MonoBehaviour
                     textures.Add(sassy, tx);
                     Debug.Log(sassy + " adicionado com sucesso");
                 }
-                doneimages++;
             }
+            // A failed download counts as done too, so the lesson still shows, without that image.
+            doneimages++;
         }
         //Verificação se terminou os downloads das imagens, se esse for o caso é emitido areImagesDone e config feita no Refresh.
         if ((doneimages / totalimages == 1) || (doneimages == 0 && totalimages == 0))
@@ -276,7 +277,7 @@ public class QuestionFrontEnd : MonoBehaviour
             bool temtxt = false;
             imgs[0].gameObject.SetActive(true);
             questiontext.gameObject.SetActive(true);
-            if (questiontext.text!="")
+            if (actuallesson.questions[question].question!="")
             {
                 //Trocado aspas fecha caractere técnico por ' ", mesma coisa pra traço
                 string s = actuallesson.questions[question].question;
@@ -291,10 +292,10 @@ public class QuestionFrontEnd : MonoBehaviour
             {
                 questiontext.gameObject.SetActive(false);
             }
-            if (actuallesson.questions[question].images[0]!="")
+            // An empty name, or an image whose download failed, shows no image.
+            if (textures.ContainsKey(actuallesson.questions[question].images[0]))
             {
                 Debug.Log(actuallesson.questions[question].images[0]);
-                // Assumes the texture was downloaded; a missing key throws here.
                 imgs[0].sprite = Sprite.Create(textures[actuallesson.questions[question].images[0]], new Rect(0.0f, 0.0f, textures[actuallesson.questions[question].images[0]].width, textures[actuallesson.questions[question].images[0]].height), new Vector2(0.0f, 0.0f));
                 imgs[0].preserveAspect = true;
             }

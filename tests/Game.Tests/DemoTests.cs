@@ -56,5 +56,12 @@ public class DemoTests
         Do("click Canvas/Back");
         Frames(20);
         Assert.Equal((-640f, "o*o"), (row.anchoredPosition.x, Dots()));
+
+        row.GetComponent<Pages>().Refresh();
+        Assert.Equal((0f, "*oo"), (row.anchoredPosition.x, Dots()));
+        Assert.False(Active("Canvas/Back"));
+        Do("click Canvas/Next");
+        Frames(20);
+        Assert.Equal((-640f, "o*o"), (row.anchoredPosition.x, Dots()));
     }
 }

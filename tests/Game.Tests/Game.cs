@@ -16,15 +16,30 @@ using Xunit;
 public sealed class Game : IDisposable
 {
     readonly WebApplication server;
+    readonly WebProxy proxy;
 
     public Game(string version = "1", bool serverUp = true, bool demo = false)
     {
         server = QuizServer.Create(new[] { "--urls", "http://127.0.0.1:0", "--GameVersion", version });
         Task.Run(() => server.StartAsync()).Wait();
-        var proxy = new WebProxy(server.Urls.First());
+        proxy = new WebProxy(server.Urls.First());
         if (!serverUp) Dispose();
         HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = proxy;
         Start(demo);
+    }
+
+    // Cuts the game off from the web service, as a network that went down, or joins it again.
+    public void Network(bool up) => HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = up ? proxy : new WebProxy("http://127.0.0.1:1");
+
+    // Standard error, where the player logs a script's exception, while the action runs.
+    public static string Log(Action action)
+    {
+        var log = new System.IO.StringWriter();
+        var stderr = Console.Error;
+        Console.SetError(log);
+        try { action(); }
+        finally { Console.SetError(stderr); }
+        return log.ToString();
     }
 
     public static Clothes_ Manager => Player.Find("Manager").GetComponent<Clothes_>();

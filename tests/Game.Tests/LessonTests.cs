@@ -51,12 +51,23 @@ public class LessonTests
         Do("click Galaxy/Menu");
         Assert.True(Active("Menu/Play"));
         Assert.False(PlanetRenderer.enabled);
+
+        // A rebuild with fewer subjects than the one last shown starts again at the first; with none it names nothing.
+        var galaxy = Manager.galaxypanel.GetComponent<GalaxyPanel>();
+        galaxy.GeneratePanels(new[] { "lessonlist", "2^Leitura^SCI", "<User/>" }, Manager.tabspannel, Manager.buttonpannel, Manager);
+        Assert.Equal("Língua Portuguesa", galaxy.transform.Find("PlanetName").GetComponent<TMPro.TMP_Text>().text);
+        galaxy.GeneratePanels(new[] { "lessonlist", "<User/>" }, Manager.tabspannel, Manager.buttonpannel, Manager);
     }
 
-    static void StartLesson()
+    static void StartLesson(int backs = 0)
     {
         Login("1002");
         Do("click Menu/Play");
+        for (int i = 0; i < backs; i++)
+        {
+            Do("click Galaxy/Back");
+            Frames(30);
+        }
         Do("click Galaxy/Play");
         Do("click Lessons/LessonButton", () => Active("TextAnswers/A1"));
     }
@@ -133,5 +144,28 @@ public class LessonTests
 
         Do("click Revision/Redo", () => Panel("Question").Contains("QuestionText \"Que fração da pizza foi comida?\""));
         Assert.False(Active("Canvas/Revision") || Active("Canvas/Lose"));
+    }
+
+    [Fact]
+    public void AQuestionShowsWithoutAnImageThatFailedToDownloadAndWithoutText()
+    {
+        using var game = new Game();
+        string images = System.IO.Path.Combine(System.AppContext.BaseDirectory, "data/images/");
+        foreach (var name in new[] { "pizza", "metade" }) System.IO.File.Move(images + name + ".png", images + name + ".off");
+        try { StartLesson(); }
+        finally { foreach (var name in new[] { "pizza", "metade" }) System.IO.File.Move(images + name + ".off", images + name + ".png"); }
+        Assert.Contains("QuestionText \"Que fração da pizza foi comida?\"", Panel("Question"));
+        Assert.False(Active("Painel/Image"));
+        Answer("TextAnswers/A3");
+        Do("click Question/Next");
+        Assert.Equal((null, "quarto"), (Get<Image>("MixedAnswers/A1/Image").sprite, Get<Image>("MixedAnswers/A2/Image").sprite.name));
+
+        Start();
+        StartLesson(backs: 2);
+        Assert.False(Active("Question/QuestionText"));
+        Assert.Equal("inteiro", Get<Image>("Painel/Image").sprite.name);
+        Answer("TextAnswers/A1");
+        Do("click Question/Next");
+        Assert.Contains("QuestionText \"Quanto é 7 x 8?\"", Panel("Question"));
     }
 }

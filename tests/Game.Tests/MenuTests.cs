@@ -85,8 +85,14 @@ public class MenuTests
         Assert.Equal(Rgb(120, 72, 40, 0.7f), Get<Image>("Custom/Avatar/Shadows").color);
         Do("click Colors/Back");
         Assert.True(Active("TorsoItems/Viewport/Grid"));
-        Do("click Custom/Back", () => Active("Menu/Play") && !Active("Canvas/Loading"));
+        // A save that fails is sent again with the next one.
+        game.Network(false);
+        Do("click Custom/Back", () => Active("ConnectionError/Close") && !Active("Canvas/Loading"));
+        game.Network(true);
+        Do("click ConnectionError/Close");
         Assert.Equal("camisa-01", Get<Image>("Menu/Avatar/Torso").sprite.name);
+        Do("click Menu/Custom");
+        Do("click Custom/Back", () => Active("Menu/Play") && !Active("Canvas/Loading"));
 
         Start();
         Login("1002");

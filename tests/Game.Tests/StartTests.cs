@@ -16,12 +16,7 @@ public class StartTests
         using var game = new Game(version: "2");
         Wait(() => Active("Update/Download"));
         Assert.False(Active("Canvas/Login"));
-        var log = new StringWriter();
-        var stderr = Console.Error;
-        Console.SetError(log);
-        Do("click Update/Download");
-        Console.SetError(stderr);
-        Assert.Contains("OpenURL https://updates.example/", log.ToString());
+        Assert.Contains("OpenURL https://updates.example/", Log(() => Do("click Update/Download")));
         Do("click Update/Quit");
         Assert.True(Application.quitting);
     }
@@ -40,16 +35,41 @@ public class StartTests
         Do("click Error/Close");
         Assert.False(Active("Canvas/Error"));
         Assert.True(Active("Login/Enter"));
+        Do("type InputField 1002");
+        Do("key Return", () => Active("Menu/Play") && !Active("Canvas/Loading"));
     }
 
     [Fact]
     public void WithTheWebServiceDownTheConnectionErrorShows()
     {
-        using var game = new Game(serverUp: false);
+        Game game = null;
+        string log = Log(() => { game = new Game(serverUp: false); Frames(2); });
+        using var _ = game;
+        Assert.DoesNotContain("Exception", log);
+        Do("click ConnectionError/Close");
+        Assert.False(Active("Canvas/ConnectionError"));
         Do("type InputField 1002");
         Do("click Login/Enter", () => Active("ConnectionError/Close"));
         Do("click ConnectionError/Close");
-        Assert.False(Active("Canvas/ConnectionError"));
+        // The revision panel and the tutorial log in again without the connection check.
+        Assert.DoesNotContain("Exception", Log(() => { Manager.Login(); Wait(() => Active("ConnectionError/Close") && !Active("Canvas/Loading")); Frames(2); }));
+        Assert.True(Active("Login/Enter"));
+    }
+
+    [Fact]
+    public void ASecondImageLoadFinishesWhenAllIsCachedOrWhenANewPathIsListedTwice()
+    {
+        using var game = new Game();
+        Login("1002");
+        string Web(string f) => new System.Net.Http.HttpClient().GetStringAsync("http://quizgame.example/webservice/index.php?f=" + f).Result;
+        string images = Web("getitemimg");
+        foreach (var list in new[] { images, images + "~elementos/errado~elementos/errado" })
+        {
+            Manager.menupanel.SetActive(false);
+            var load = Get<ImageLoader>("Manager").LoadImagesAsync(list, Manager, Web("tryconnect&n=1002"));
+            Wait(() => load.IsCompleted && Active("Menu/Play") && !Active("Canvas/Loading"));
+        }
+        Assert.Equal("errado", Manager.itens["elementos/errado"].name);
     }
 
     [Fact]
