@@ -21,9 +21,9 @@ public class AchievementPopUP : MonoBehaviour
         }
 
         if(achievements != null){
-            foreach(string adasd in achievements.Split('~')){
-                if(adasd != ""){
-                    string[] achiev = adasd.Split('^');
+            foreach(string entry in achievements.Split('~')){
+                if(entry != ""){
+                    string[] achiev = entry.Split('^');
                     CreateNewButton(AchievementPrefab).GetComponent<AchievementButton>().Setup(achiev[0], achiev[1], achiev[2], clo);
                 }
             }

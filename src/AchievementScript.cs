@@ -30,14 +30,14 @@ public class AchievementScript : MonoBehaviour
         butao.onClick.AddListener(()=>{Close();});
         butao.gameObject.SetActive(true);
 
-        string[] awardedStringArrr = stringola.Split('?');
-        string[] awardedArr = awardedStringArrr[0].Split('~');
+        string[] groups = stringola.Split('?');
+        string[] awardedArr = groups[0].Split('~');
         // The input must contain '?', or index 1 is out of range.
-        string[] unawardedArr = awardedStringArrr[1].Split('~');
+        string[] unawardedArr = groups[1].Split('~');
 
-        foreach (string adasd in awardedArr)
+        foreach (string entry in awardedArr)
         {
-            string[] achiev = adasd.Split('^');
+            string[] achiev = entry.Split('^');
 
             for (int s = 0; s < achiev.Length; s++)
             {
@@ -45,17 +45,17 @@ public class AchievementScript : MonoBehaviour
             }
 
             // Empty entries, such as one after a trailing '~', are skipped and take no delay slot.
-            if (adasd != ""){
+            if (entry != ""){
                 CreateNewButton(achiev[0], achiev[1], achiev[2], true, delay);
                 // delay keeps counting across calls and resets only in OnEnable.
                 delay ++;
             }
         }
 
-        foreach(string adasd in unawardedArr){
-            string[] achiev = adasd.Split('^');
+        foreach(string entry in unawardedArr){
+            string[] achiev = entry.Split('^');
 
-            if(adasd != ""){
+            if(entry != ""){
                 CreateNewButton(achiev[0], achiev[1], achiev[2], false, delay);
                 delay ++;
             }

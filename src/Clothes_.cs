@@ -120,15 +120,15 @@ public class Clothes_ : MonoBehaviour{
         urlList.Add(url);
         url = "http://quizgame.example/webservice/index.php?f=getitemimg";
         urlList.Add(url);
-        var a = await DownloadMultipleStringsAsync(urlList);
+        var answers = await DownloadMultipleStringsAsync(urlList);
         // WebDL has shown the failed download; the pupil may try again.
-        if (a.Contains("INTERNET_ERROR"))
+        if (answers.Contains("INTERNET_ERROR"))
         {
             enterPressed = false;
             return;
         }
-        var str = a[0];
-        var img = a[1];
+        var str = answers[0];
+        var img = answers[1];
         string[] content = str.ToString().Split('#');
         string[] dataImages = img.ToString().Split('~');
         for (int i = 0; i < content.Length; i++)

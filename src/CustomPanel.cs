@@ -58,7 +58,7 @@ public class CustomPanel : MonoBehaviour
     AudioSource audioSource;
 
     int colorpanelind = 1;
-    string last1 = "torso";
+    string lastCategory = "torso";
 
     /// <summary>
     /// Button tints: the selected colour marks the open category tab, and the unselected colour
@@ -246,7 +246,7 @@ public class CustomPanel : MonoBehaviour
 
         // The category is remembered so that closing the colour panel can reopen it through
         // OpenLast.
-        last1 = wich;
+        lastCategory = wich;
         ClosePannels();
         switch (wich)
         {
@@ -287,7 +287,7 @@ public class CustomPanel : MonoBehaviour
 
     public void OpenLast()
     {
-        CloseAndChange(last1);
+        CloseAndChange(lastCategory);
     }
 
     private void CustomClose()

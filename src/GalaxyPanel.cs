@@ -73,14 +73,14 @@ public class GalaxyPanel : MonoBehaviour
     {
         clo = cs;
         tabspannel = tb;
-        bool b = true;
+        bool first = true;
         // The first panel is the buttonpannel from the scene, so it is only emptied. Clones made
         // on earlier calls are destroyed.
         foreach (GameObject g in panels)
         {
-            if (b) // pula o primeiro
+            if (first) // pula o primeiro
             {
-                b = false;
+                first = false;
                 foreach (Transform t in g.transform)
                 {
                     Destroy(t.gameObject);
@@ -170,19 +170,19 @@ public class GalaxyPanel : MonoBehaviour
         planetao.ShutDown();
     }
 
-    private void CreateNewButton(string specs1, string specs0, string specs2)
+    private void CreateNewButton(string title, string id, string type)
     {
         GameObject but = Instantiate(Prefab_Button);
         // Buttons go into the panel whose index matches the type's index in tipos, so panels and
         // tipos must stay in step.
-        but.transform.SetParent(panels[tipos.IndexOf(specs2)].transform, false);
-        but.GetComponent<RectTransform>().SetParent(panels[tipos.IndexOf(specs2)].transform);
+        but.transform.SetParent(panels[tipos.IndexOf(type)].transform, false);
+        but.GetComponent<RectTransform>().SetParent(panels[tipos.IndexOf(type)].transform);
         but.GetComponent<RectTransform>().SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0, Screen.width * 0.2f);
         but.layer = 5;
-        // specs0 must parse as an integer lesson id, or int.Parse throws.
-        but.GetComponent<LessonButton>().Set(specs1, int.Parse(specs0));
+        // id must parse as an integer lesson id, or int.Parse throws.
+        but.GetComponent<LessonButton>().Set(title, int.Parse(id));
         but.GetComponent<Button>().onClick.AddListener(delegate
-        { OnCLickLessonButton(int.Parse(specs0)); planetao.ShutDown(); });
+        { OnCLickLessonButton(int.Parse(id)); planetao.ShutDown(); });
     }
 
     private void OnCLickLessonButton(int idl)

@@ -14,7 +14,7 @@ public class ImageLoader : MonoBehaviour
     Dictionary<string, Sprite> imgs = new Dictionary<string, Sprite>(), showcase = new Dictionary<string, Sprite>();
     Clothes_ clo;
     int totalimages, doneimages;
-    string temp;
+    string loginAnswer;
     public void LoadAllImages(string stringao, Clothes_ c, string returnfromweb)
     {
         clo = c;
@@ -24,13 +24,13 @@ public class ImageLoader : MonoBehaviour
         totalimages = imgs.ContainsKey("elementos/certo") ? 0 : 1;
         if (!imgs.ContainsKey("elementos/certo"))
             StartCoroutine(GetTexture("elementos/certo"));
-        temp = returnfromweb;
+        loginAnswer = returnfromweb;
 
-        String[] espécies = stringao.Split('~');
+        String[] paths = stringao.Split('~');
 
         // The cache may also hold "elementos/certo", so it counts as complete when every part is
         // present.
-        if (Array.TrueForAll(espécies, imgs.ContainsKey))
+        if (Array.TrueForAll(paths, imgs.ContainsKey))
         {
             FinishedLoading();
             return;
@@ -39,12 +39,12 @@ public class ImageLoader : MonoBehaviour
         doneimages = 0;
         // The total is counted first, before any load starts, so no finished load compares
         // doneimages against a partial total. A cached part counts as done at once.
-        totalimages += espécies.Length;
+        totalimages += paths.Length;
 
-        foreach (string sprite in espécies)
+        foreach (string path in paths)
         {
-            if (!imgs.ContainsKey(sprite))
-                StartCoroutine(GetTexture(sprite));
+            if (!imgs.ContainsKey(path))
+                StartCoroutine(GetTexture(path));
             else
             {
                 doneimages++;
@@ -55,18 +55,18 @@ public class ImageLoader : MonoBehaviour
     public async Task LoadImagesAsync(string allInOne, Clothes_ c, string returnfromweb)
     {
         clo = c;
-        temp = returnfromweb;
+        loginAnswer = returnfromweb;
 
         String[] Exploded = allInOne.Split('~');
 
-        List<string> folders = new List<string>();
+        List<string> toLoad = new List<string>();
 
         if (!imgs.ContainsKey("elementos/certo"))
-            folders.Add("elementos/certo");
+            toLoad.Add("elementos/certo");
 
         // Counted afresh on each call: the sprite above while it loads, then every part, a cached
         // one counting as done at once.
-        totalimages = folders.Count;
+        totalimages = toLoad.Count;
 
         if (Array.TrueForAll(Exploded, imgs.ContainsKey))
         {
@@ -79,10 +79,10 @@ public class ImageLoader : MonoBehaviour
             //verifica quais vamos carregar
             totalimages += Exploded.Length;
 
-            foreach (string folder in Exploded)
+            foreach (string path in Exploded)
             {
-                if (!imgs.ContainsKey(folder))
-                    folders.Add(folder);
+                if (!imgs.ContainsKey(path))
+                    toLoad.Add(path);
                 else
                     doneimages++;
             }
@@ -91,24 +91,24 @@ public class ImageLoader : MonoBehaviour
 
         clo.loadingpanel.SetActive(true);
         Loading ldng = clo.loadingpanel.GetComponent<Loading>();
-        ldng.allFiles = folders.Count;
+        ldng.allFiles = toLoad.Count;
         ldng.currentFiles = 0;
 
         ldng.UpdateSlider();
 
         List<Task> loads = new List<Task>();
-        foreach (string folder in folders)
+        foreach (string path in toLoad)
         {
-            loads.Add(GetTextureAsync(folder));
+            loads.Add(GetTextureAsync(path));
         }
         await Task.WhenAll(loads);
     }
 
-    IEnumerator GetTexture(string s1)
+    IEnumerator GetTexture(string path)
     {
-        var tal = Resources.Load<Sprite>(s1);
-        yield return tal;
-        imgs[s1] = tal;
+        var sprite = Resources.Load<Sprite>(path);
+        yield return sprite;
+        imgs[path] = sprite;
         doneimages++;
         // Integer division: this is 1 only when doneimages equals totalimages, or is at least that
         // and below twice that. For example 3/4 gives 0 and 4/4 gives 1.
@@ -116,9 +116,9 @@ public class ImageLoader : MonoBehaviour
             FinishedLoading();
     }
 
-    async Task GetTextureAsync(string s1)
+    async Task GetTextureAsync(string path)
     {
-        ResourceRequest request = Resources.LoadAsync<Sprite>(s1);
+        ResourceRequest request = Resources.LoadAsync<Sprite>(path);
         var loadingbar = clo.loadingpanel.GetComponent<Loading>();
         // Polls about every millisecond until the Resources request finishes, so the slider only
         // advances once the asset is ready.
@@ -128,11 +128,11 @@ public class ImageLoader : MonoBehaviour
         }
         loadingbar.currentFiles++;
         loadingbar.UpdateSlider();
-        var tal = (Sprite)request.asset;
+        var sprite = (Sprite)request.asset;
 
 
         // A path listed twice loads twice, as both loads start before either one is cached.
-        imgs[s1] = tal;
+        imgs[path] = sprite;
         doneimages++;
         if (doneimages / totalimages == 1)
         {
@@ -150,6 +150,6 @@ public class ImageLoader : MonoBehaviour
     {
         clo.itens = imgs;
 
-        clo.ShowLogin(temp);
+        clo.ShowLogin(loginAnswer);
     }
 }

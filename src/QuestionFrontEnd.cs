@@ -62,11 +62,11 @@ public class QuestionFrontEnd : MonoBehaviour
     /// Count of correct answers, kept as float so the pass ratio is computed without integer
     /// division.
     /// </summary>
-    float r;
+    float rightAnswers;
 
     void Start()
     {
-        r = 0;
+        rightAnswers = 0;
         btnNext.SetActive(false);
         audioSource = GetComponent<AudioSource>();
         imgs[0] = transform.Find("Painel").Find("Image").gameObject.GetComponent<Image>();
@@ -88,7 +88,7 @@ public class QuestionFrontEnd : MonoBehaviour
             if (i == actuallesson.questions[question].correct)
             {
                 img.sprite = correct;
-                r++;
+                rightAnswers++;
                 // XP is granted per correct answer using the question's difficulty; the local
                 // slider and level text are copied back from Clothes_.
                 clo.GainXP(actuallesson.questions[question].difficulty);
@@ -143,7 +143,7 @@ public class QuestionFrontEnd : MonoBehaviour
 
             // The pass threshold is the share of right answers: 7 correct of 10 gives 0.7 and
             // counts as a win.
-            if ((r / actuallesson.questions.Count) < 0.7f)
+            if ((rightAnswers / actuallesson.questions.Count) < 0.7f)
             {
                 planetao.Revision(true, false);
             }
@@ -162,10 +162,10 @@ public class QuestionFrontEnd : MonoBehaviour
     }
 
     //!--DOWNLOAD DAS IMAGENS--!
-    IEnumerator GetTexture(string s, string sassy)
+    IEnumerator GetTexture(string url, string imageName)
     {
         //DOWNLOAD TOOLBOX (UnityWebRequest)
-        using (UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(s))
+        using (UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(url))
         {
             Debug.Log("antes do yield");
             yield return uwr.SendWebRequest();
@@ -173,18 +173,18 @@ public class QuestionFrontEnd : MonoBehaviour
             if (uwr.isNetworkError || uwr.isHttpError)
             {
                 //Não salva a imagem
-                Debug.Log(s);
+                Debug.Log(url);
                 Debug.Log(uwr.error);
             }
             else
             {
                 //Deu certo
                 Texture2D tx = DownloadHandlerTexture.GetContent(uwr);
-                if (!textures.ContainsKey(sassy))
+                if (!textures.ContainsKey(imageName))
                 {
                     //Add na lista, se ja não existir
-                    textures.Add(sassy, tx);
-                    Debug.Log(sassy + " adicionado com sucesso");
+                    textures.Add(imageName, tx);
+                    Debug.Log(imageName + " adicionado com sucesso");
                 }
             }
             // A failed download counts as done too, so the lesson still shows, without that image.
@@ -273,7 +273,7 @@ public class QuestionFrontEnd : MonoBehaviour
             Debug.Log("carregamento finalizado");
             //Refreshs
             mini.Refresh();
-            bool temxgnimg = false;
+            bool temimg = false;
             bool temtxt = false;
             imgs[0].gameObject.SetActive(true);
             questiontext.gameObject.SetActive(true);
@@ -309,7 +309,7 @@ public class QuestionFrontEnd : MonoBehaviour
                 // images holds the main image at index 0, so answer i's image sits at index i + 1.
                 if (actuallesson.questions[question].images[i + 1] != "")
                 {
-                    temxgnimg = true;
+                    temimg = true;
                 }
 
                 if (actuallesson.questions[question].answers[i] != "")
@@ -320,17 +320,17 @@ public class QuestionFrontEnd : MonoBehaviour
 
             // Picks the mixed, image-only or text-only layout by whether any answer has an image
             // and any has text.
-            if (temxgnimg && temtxt)
+            if (temimg && temtxt)
             {
                 mixedInterface.SetActive(true);
                 mixedInterface.GetComponent<GenericQuestionInterf>().Setup(this, actuallesson.questions[question].images, actuallesson.questions[question].answers);
             }
-            else if (temxgnimg && !temtxt)
+            else if (temimg && !temtxt)
             {
                 imageInterface.SetActive(true);
                 imageInterface.GetComponent<GenericQuestionInterf>().Setup(this, actuallesson.questions[question].images, actuallesson.questions[question].answers);
             }
-            else if (!temxgnimg && temtxt)
+            else if (!temimg && temtxt)
             {
                 TextInterface.SetActive(true);
                 TextInterface.GetComponent<GenericQuestionInterf>().Setup(this, actuallesson.questions[question].images, actuallesson.questions[question].answers);

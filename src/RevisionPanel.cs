@@ -113,15 +113,15 @@ public class RevisionPanel : MonoBehaviour
         Debug.Log(exploded[2]);
         // Each slash-separated entry is "1" for correct or "0" for wrong; any other value makes no
         // marker.
-        string[] things = exploded[2].Split('/');
+        string[] marks = exploded[2].Split('/');
         print("ACHIEVEMENTS " + exploded[exploded.Length - 1]);
-        for (int i = 0; i < things.Length; i++)
+        for (int i = 0; i < marks.Length; i++)
         {
-            if (things[i] == "1")
+            if (marks[i] == "1")
             {
                 CreateButton(true);
             }
-            if (things[i] == "0")
+            if (marks[i] == "0")
             {
                 CreateButton(false);
             }
