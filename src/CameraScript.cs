@@ -8,7 +8,7 @@ public class CameraScript : MonoBehaviour
         // Keeps a 16:9 view by shrinking the camera rect, e.g. a 4:3 screen gives scaleheight 0.75
         // and bars of 0.125 above and below.
         float targetaspect = 16.0f / 9.0f;
-        float windowaspect = (float)Screen.width / (float)Screen.height;
+        float windowaspect = (float)Screen.width / Screen.height;
         oldie = windowaspect;
         float scaleheight = windowaspect / targetaspect;
         Camera camera = GetComponent<Camera>();
@@ -42,7 +42,7 @@ public class CameraScript : MonoBehaviour
     private void Update()
     {
         // Recomputes whenever the window's aspect ratio changes.
-        if (oldie!=(float)Screen.width/(float)Screen.height)
+        if (oldie!=(float)Screen.width/Screen.height)
         {
             Start();
         }

@@ -129,8 +129,7 @@ public class Clothes_ : MonoBehaviour{
         }
         var str = answers[0];
         var img = answers[1];
-        string[] content = str.ToString().Split('#');
-        string[] dataImages = img.ToString().Split('~');
+        string[] content = str.Split('#');
         for (int i = 0; i < content.Length; i++)
         {
             print("User Info " + i + " : " + content[i]);
@@ -149,12 +148,12 @@ public class Clothes_ : MonoBehaviour{
             {
                 Debug.Log("rodei img loader");
                 //LOAD ALL ITEM SPRITES
-                await GetComponent<ImageLoader>().LoadImagesAsync(img.ToString(), this, str.ToString());
+                await GetComponent<ImageLoader>().LoadImagesAsync(img, this, str);
             }
             else
             {
                 Debug.Log("dentro do else do showlogin");
-                ShowLogin(str.ToString());
+                ShowLogin(str);
             }
             await SetupCustom();
         }
@@ -210,8 +209,7 @@ public class Clothes_ : MonoBehaviour{
 		string _info = "";
 		using (WebClient wc = new WebClient()) {
 			try {
-				var urlean = new Uri(url);
-				_info = await wc.DownloadStringTaskAsync(urlean);
+				_info = await wc.DownloadStringTaskAsync(new Uri(url));
 				print("CONTENTS: "+_info);
 				
 			} catch (WebException) {
@@ -372,7 +370,6 @@ public class Clothes_ : MonoBehaviour{
 		}
     }
 	public async Task SetupCustom(){
-		string t,s,l,h,f,c;
 		List<string> urlList = new List<string>();
 		//PEGA TORSO
 		var url = "http://quizgame.example/webservice/index.php?f=getitem&mat="+me.mat+"&type=TORSO";
@@ -394,14 +391,8 @@ public class Clothes_ : MonoBehaviour{
 		urlList.Add(url);
 		
 		List<string> _list = await DownloadMultipleStringsAsync(urlList);
-		t = _list[0];
-		s = _list[1];
-		l = _list[2];
-		h = _list[3];
-		c = _list[5];
-		f = _list[4];
 		//TA PASSANDO OS ITEMS
-		custompanel.GetComponent<CustomPanel>().Setup(t.ToString(),s.ToString(),l.ToString(),h.ToString(),c.ToString(),f.ToString());
+		custompanel.GetComponent<CustomPanel>().Setup(_list[0],_list[1],_list[2],_list[3],_list[5],_list[4]);
 	}
 	public void CheckSwapedItem(string add){
         #region ITENS
@@ -482,17 +473,17 @@ public class Clothes_ : MonoBehaviour{
 		urlList.Add(query2);
 		var query = "http://quizgame.example/webservice/index.php?f=lessondone&mat=";
 		urlList.Add(query);
-		query += UnityWebRequest.EscapeURL(me.mat.ToString());
+		query += UnityWebRequest.EscapeURL(me.mat);
 		query += "&lid=";
 		query += UnityWebRequest.EscapeURL(le.id.ToString());
 		query += "&mark=";
-		query += UnityWebRequest.EscapeURL(acertos.ToString());
+		query += UnityWebRequest.EscapeURL(acertos);
 		await DownloadMultipleStringsAsync(urlList);//GANHAR XP
 		await WebDL(query2);
 		var premios = await WebDL(query);//MANDAR CONCLUIR
 		Debug.Log(premios);
 		revisionpanel.SetActive(true);
-		revisionpanel.GetComponent<RevisionPanel>().Setup(premios.ToString());
+		revisionpanel.GetComponent<RevisionPanel>().Setup(premios);
 	}
 	public async void LoadAchieves(){
 		var urlList = new List<string>();			

@@ -32,7 +32,6 @@ public class FractionConverter : MonoBehaviour
 
             // Only the first tag pair is read, and its contents must contain ':'.
             string fracCode = text.Substring(x,y-x);
-            string reCalc = fracCode;
 
             print(fracCode);
 
@@ -71,7 +70,7 @@ public class FractionConverter : MonoBehaviour
 
             // Every identical tag is replaced at once, so the recursion then handles the next
             // distinct one.
-            text = text.Replace("<frac>" + reCalc + "</frac>", newString);
+            text = text.Replace("<frac>" + fracCode + "</frac>", newString);
 
             text = Frac(text);
 

@@ -10,7 +10,7 @@ public class Loading : MonoBehaviour
     public void UpdateSlider()
     {
         // allFiles of 0 makes this a float division by zero (NaN or infinity), not an exception.
-        loadingBar.value = ((float)currentFiles / (float)allFiles);
+        loadingBar.value = ((float)currentFiles / allFiles);
     }
 
 }

@@ -73,7 +73,6 @@ public class RevisionPanel : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    //background color and foreground colors.
     public async void Setup(string s)
     {
         // Listeners are cleared first so repeated Setup calls don't make one click fire Redo or
@@ -93,8 +92,6 @@ public class RevisionPanel : MonoBehaviour
         {
             Destroy(rt.gameObject);
         }
-        Color bg = new Color(0, 0, 0, 1f);
-        Color fg = new Color(1f, 0, 0, 1f);
         winlose.gameObject.SetActive(false);
         winlose2.gameObject.SetActive(false);
         // The result string is split on underscores: status first, answer marks at index 2, lesson
@@ -134,7 +131,6 @@ public class RevisionPanel : MonoBehaviour
         }
 
         //problema pra montar a setup string. reinicia ela aqui (pq a inicial tava null).
-        List<string> st = new List<string>();
         List<string> splitted = new List<string>();
 
         string lvlclothes = null;
