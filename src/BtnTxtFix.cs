@@ -61,7 +61,7 @@ public class BtnTxtFix : MonoBehaviour, IPointerExitHandler, IPointerUpHandler, 
     }
 
 
-    public void OnPointerDown(PointerEventData enventData)
+    public void OnPointerDown(PointerEventData eventData)
     {
         for (int i = 0; i < rt.Count; i++)
         {
@@ -71,7 +71,7 @@ public class BtnTxtFix : MonoBehaviour, IPointerExitHandler, IPointerUpHandler, 
         down = true;
     }
 
-    public void OnPointerEnter(PointerEventData enventData)
+    public void OnPointerEnter(PointerEventData eventData)
     {
 
         // Only re-presses if the press started on this button.

@@ -182,10 +182,10 @@ public class GalaxyPanel : MonoBehaviour
         // id must parse as an integer lesson id, or int.Parse throws.
         but.GetComponent<LessonButton>().Set(title, int.Parse(id));
         but.GetComponent<Button>().onClick.AddListener(delegate
-        { OnCLickLessonButton(int.Parse(id)); planetao.ShutDown(); });
+        { OnClickLessonButton(int.Parse(id)); planetao.ShutDown(); });
     }
 
-    private void OnCLickLessonButton(int idl)
+    private void OnClickLessonButton(int idl)
     {
         foreach (GameObject g in panels)
         {
